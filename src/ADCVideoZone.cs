@@ -1,0 +1,14 @@
+/// <summary>
+/// Pairs an AdColony zone id with its video zone type.
+/// </summary>
+public class ADCVideoZone
+{
+	public ADCVideoZoneType zoneType;
+	public string zoneId = string.Empty;
+	
+	public ADCVideoZone (string newZoneId, ADCVideoZoneType newVideoZoneType)
+	{
+		zoneId = newZoneId;
+		zoneType = newVideoZoneType;
+	}
+}
