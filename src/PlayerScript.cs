@@ -211,7 +211,8 @@ public class PlayerScript : MonoBehaviour {
 		}
 	 	if(DrawLine.Open)
 		{
-			// Started every frame while Open, so many timers run; each sets Move true after 2.5 s.
+			// Started every frame while Open, so many timers run; each sets Move true after 2.5 s if the
+			// run is still open.
 			StartCoroutine(Startt());
 			// Score tracks distance travelled, offset by 6 from the body's x.
 			Score = gameObject.transform.position.x + 6.0f;
@@ -306,7 +307,10 @@ public class PlayerScript : MonoBehaviour {
 	IEnumerator Startt()
 	{
 			yield return new WaitForSeconds(2.5f);
-			Move = true;
+			if(DrawLine.Open)
+			{
+				Move = true;
+			}
 			Destroy(HelpUI);
 	}
 
