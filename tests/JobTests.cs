@@ -121,10 +121,6 @@ public class JobTests
 	public void TrackGrowsAtItsTriggers ()
 	{
 		Assert.Single(Engine.objects, o => o.name.StartsWith("Segment"));
-		Put(Find("Regen"));
-		GameObject[] pieces = Engine.objects.Where(o => o.name.StartsWith("Segment")).ToArray();
-		Assert.Equal(2, pieces.Length);
-		Assert.Equal(27.77f, pieces[1].transform.position.x, 0.01);
 		GameObject trigger = Find("Regen2");
 		for (int power = 0; power <= 2; power += 2) {
 			DrawLine.PowerType = power;
@@ -143,6 +139,10 @@ public class JobTests
 			Assert.True(seen.Sum() > 0);
 			Assert.Equal(power == 0, seen[1] + seen[2] + seen[3] > 0);
 		}
+		Put(Find("Regen"));
+		GameObject[] pieces = Engine.objects.Where(o => o.name.StartsWith("Segment")).ToArray();
+		Assert.Equal(2, pieces.Length);
+		Assert.Equal(27.77f, pieces[1].transform.position.x, 0.01);
 	}
 
 	[Fact]
@@ -201,11 +201,16 @@ public class JobTests
 	[Fact]
 	public void PowersDoNotStackAndLastLongerWithCrew ()
 	{
+		DrawLine.Open = true;
 		DrawLine.PowerType = 2;
 		UnityEngine.Object.Instantiate(Run.Coll1, Player.transform.position, Quaternion.identity);
 		Example.Do("wait 0.1");
 		Assert.Equal(2, DrawLine.PowerType);
 		Assert.Equal(1, Count("Coll1(Clone)"));
+		Assert.Equal(3, Run.Player.GetInteger("Action"));
+		DrawLine.PowerType = 3;
+		Engine.Frame();
+		Assert.Equal(4, Run.Player.GetInteger("Action"));
 		foreach (int[] band in new[] { new[] { 14, 5 }, new[] { 15, 6 }, new[] { 43, 7 }, new[] { 50, 8 }, new[] { 60, 9 }, new[] { 75, 10 } }) {
 			PlayerScript.CrewInt = band[0];
 			Engine.Frame();
