@@ -33,6 +33,7 @@ public class PlayerScript : MonoBehaviour {
 	public GameObject HelpUI;
 	public GameObject Timerr;
 	public bool ExBool;
+	private int EXCount;
 	public static bool Open;
 	Vector3 POS;
 	Vector3 EXPos;
@@ -41,6 +42,7 @@ public class PlayerScript : MonoBehaviour {
 	private bool CBBool;
 	public static int HighScore;
 	public static int Fscore;
+	public static int Bonus;
 	public static float Score;
 	public static int CrewInt;
 	public static int CB;
@@ -56,6 +58,7 @@ public class PlayerScript : MonoBehaviour {
 	void Start () {
 		CBBool = false;
 		Move = false;
+		Bonus = 0;
 		// Only read here; nothing in this class writes HScore or Crew back.
 		HighScore = PlayerPrefs.GetInt ("HScore");
 		CrewInt = PlayerPrefs.GetInt ("Crew");
@@ -96,7 +99,7 @@ public class PlayerScript : MonoBehaviour {
 		// Seconds since the last missile; reset to zero whenever one is fired.
 		Miss += Time.deltaTime;
 		// Score is rounded before multiplying, so at ScoreMulti 1 a Score of 12.6 shows as 13.
-		Fscore = ScoreMulti*Mathf.RoundToInt(Score);
+		Fscore = ScoreMulti*Mathf.RoundToInt(Score) + Bonus;
 		// Font size scales with screen width, e.g. 1080 px wide gives 72 for the score and 54 for
 		// the other two texts.
 		ScoreText.fontSize = Mathf.RoundToInt((Screen.width*FontSize)/15);
@@ -189,19 +192,19 @@ public class PlayerScript : MonoBehaviour {
 
 		}
 		//Power Time
-		if(CrewInt> 14 && CrewInt < 29)
+		if(CrewInt> 14 && CrewInt <= 29)
 		{
 			PowerTime = 6;
 		}
-		if(CrewInt> 29 && CrewInt < 44)
+		if(CrewInt> 29 && CrewInt <= 44)
 		{
 			PowerTime = 7;
 		}
-		if(CrewInt> 44 && CrewInt < 59)
+		if(CrewInt> 44 && CrewInt <= 59)
 		{
 			PowerTime = 8;
 		}
-		if(CrewInt> 59 && CrewInt < 74)
+		if(CrewInt> 59 && CrewInt <= 74)
 		{
 			PowerTime = 9;
 		}
@@ -287,14 +290,15 @@ public class PlayerScript : MonoBehaviour {
 		{
 			EXGO.SetActive(false);
 		}
-		// Forces are skipped while paused; gravity here is a constant downward push of 6.
+		// Forces are skipped while paused; gravity here is a constant downward push of 6. Update runs
+		// once a frame, so both are scaled by the frame's share of a physics step.
 		if(DrawLine.IsPaused == false)
 		{
 			if(Move == true)
 			{
-				 rigidbody.AddForce(Force,0,0);
+				 rigidbody.AddForce(Force*Time.deltaTime/Time.fixedDeltaTime,0,0);
 			}
-			rigidbody.AddForce(0,-6,0);
+			rigidbody.AddForce(0,-6*Time.deltaTime/Time.fixedDeltaTime,0);
 		}
 		// The Hero visual follows the body's x and sits 0.2 above it.
 		POS = Hero.transform.position;
@@ -347,8 +351,14 @@ public class PlayerScript : MonoBehaviour {
 	IEnumerator EXBS(float T)
 	{
 		ExBool = true;
+		EXCount +=1;
 		yield return new WaitForSeconds(T);
-		ExBool = false;
+		// Only the newest missile's timer hides the marker.
+		EXCount -=1;
+		if(EXCount == 0)
+		{
+			ExBool = false;
+		}
 	}
 
 	IEnumerator ChangeBack(float T)
@@ -451,6 +461,8 @@ public class PlayerScript : MonoBehaviour {
 			{
 				Instantiate(Segment6,new Vector3(gameObject.transform.position.x+27.77f,0.0f,-0.01f),Quaternion.identity);
 			}
+			// Disarmed until the next Regen2, so touching Regen again adds no segment.
+			Hai = true;
 		}
 
 	}

@@ -26,13 +26,13 @@ public class PrisonerScript : MonoBehaviour {
 	
 	void OnTriggerEnter (Collider Col) 
 	{	
-		if(Col.transform.tag == "Player")
+		// Free is set on the first contact, so a second one within the 2 s before destroy counts
+		// nothing.
+		if(Col.transform.tag == "Player" && Anim.GetBool("Free") == false)
 		{
-			// Added to Fscore, which PlayerScript recomputes from Score every frame, so this bonus
-			// does not persist past the next Update.
-			PlayerScript.Fscore += 10;
+			// Kept in Bonus, which PlayerScript adds to Fscore every frame.
+			PlayerScript.Bonus += 10;
 			PlayerScript.CrewInt +=1;
-			// A second Player contact within the 2 s before destroy would count again.
 			StartCoroutine(DoTheThing());
 		}
 	}

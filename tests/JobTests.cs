@@ -264,9 +264,10 @@ public class JobTests
 		UnityEngine.Object.Instantiate(Run.Coll4, Player.transform.position, Quaternion.identity);
 		Engine.Frame();
 		Assert.Equal(1, PlayerScript.CrewInt);
-		Assert.Equal(10, PlayerScript.HighScore);
 		Assert.True(Find("Coll4(Clone)").GetComponent<Animator>().GetBool("Free"));
 		Example.Do("wait 1.9");
+		Assert.Equal(10, PlayerScript.Fscore);
+		Assert.Equal(10, PlayerScript.HighScore);
 		Assert.Equal(1, Count("Coll4(Clone)"));
 		Example.Do("wait 0.2");
 		Assert.Equal(0, Count("Coll4(Clone)"));
@@ -424,6 +425,7 @@ public class JobTests
 		GameObject keeper = Find("Keeper"), player = Player;
 		Tap("Play");
 		Assert.Contains(keeper, Engine.objects);
+		Assert.Equal(1, Count("Keeper"));
 		Assert.DoesNotContain(player, Engine.objects);
 	}
 

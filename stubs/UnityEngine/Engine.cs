@@ -44,6 +44,8 @@ namespace UnityEngine
 		/// </summary>
 		public static void Reset ()
 		{
+			foreach (GameObject o in objects)
+				o.destroyed = true;
 			objects.Clear();
 			resources.Clear();
 			doomed.Clear();
@@ -320,6 +322,10 @@ namespace UnityEngine
 		/// </summary>
 		internal static double time;
 		public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
+		/// <summary>
+		/// Physics steps once a frame here.
+		/// </summary>
+		public static float fixedDeltaTime = Engine.FrameTime;
 	}
 
 	/// <summary>

@@ -64,6 +64,20 @@ namespace UnityEngine
 		{
 			((GameObject)target).kept = true;
 		}
+
+		/// <summary>
+		/// As in Unity, a destroyed object, or a component of one, equals null.
+		/// </summary>
+		public static bool operator == (Object a, Object b) { return ReferenceEquals(Live(a), Live(b)); }
+		public static bool operator != (Object a, Object b) { return !(a == b); }
+		public override bool Equals (object other) { return ReferenceEquals(this, other); }
+		public override int GetHashCode () { return base.GetHashCode(); }
+
+		static Object Live (Object o)
+		{
+			GameObject go = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
+			return go is GameObject && go.destroyed ? null : o;
+		}
 	}
 
 	public sealed class GameObject : Object
