@@ -38,7 +38,7 @@ public class DrawLine : MonoBehaviour {
 	public Material MusicOff;
 
 bool draw   = true;
-bool draw2  = true;
+bool drawNext = true;
 
 public static bool Open;
 public static bool IsPaused;
@@ -78,13 +78,13 @@ public Animator MenuAnim;
 			PlayerScript.HighScore = PlayerScript.Fscore;
 		}
 
-		// ToggleBool flips draw2 at once and draw only after its delay. While a toggle is pending
+		// ToggleBool flips drawNext at once and draw only after its delay. While a toggle is pending
 		// the two differ, so no second coroutine starts. The result is that draw stays true for
 		// about 0.3 s and false for about 0.1 s.
-		if (draw == false && draw2 == false) {
+		if (draw == false && drawNext == false) {
 			StartCoroutine (ToggleBool (0.1f));
 		}
-		if (draw == true && draw2 == true) {
+		if (draw == true && drawNext == true) {
 			StartCoroutine (ToggleBool (0.3f));
 		}
 
@@ -222,7 +222,7 @@ public Animator MenuAnim;
 
 	IEnumerator ToggleBool (float a)
 	{
-		draw2 = !draw2;
+		drawNext = !drawNext;
 		yield return new WaitForSeconds (a);
 		draw = !draw;
 	}

@@ -11,7 +11,7 @@ public class PlayerScript : MonoBehaviour {
 	/// that Play triggers.
 	/// </summary>
 	public static bool Move = false;
-	private bool Hai;
+	private bool SegmentSpawned;
 	private int Seg;
 	private int y;
 	public int Force;
@@ -125,7 +125,7 @@ public class PlayerScript : MonoBehaviour {
 					EXPos.y = y;
 					EXGO.transform.position = EXPos;
 					Instantiate(Missile,new Vector3(gameObject.transform.position.x+50.0f,y,-0.01f),Quaternion.identity);
-					StartCoroutine(EXBS(2.0f));
+					StartCoroutine(ShowEX(2.0f));
 				}
 			}
 		} 
@@ -141,7 +141,7 @@ public class PlayerScript : MonoBehaviour {
 					EXPos.y = y;
 					EXGO.transform.position = EXPos;
 					Instantiate(Missile,new Vector3(gameObject.transform.position.x+50.0f,y,-0.01f),Quaternion.identity);
-					StartCoroutine(EXBS(2.0f));
+					StartCoroutine(ShowEX(2.0f));
 				}
 			}
 		}
@@ -157,7 +157,7 @@ public class PlayerScript : MonoBehaviour {
 					EXPos.y = y;
 					EXGO.transform.position = EXPos;
 					Instantiate(Missile,new Vector3(gameObject.transform.position.x+50.0f,y,-0.01f),Quaternion.identity);
-					StartCoroutine(EXBS(2.0f));
+					StartCoroutine(ShowEX(2.0f));
 				}
 			}
 		}
@@ -173,7 +173,7 @@ public class PlayerScript : MonoBehaviour {
 					EXPos.y = y;
 					EXGO.transform.position = EXPos;
 					Instantiate(Missile,new Vector3(gameObject.transform.position.x+50.0f,y,-0.01f),Quaternion.identity);
-					StartCoroutine(EXBS(2.0f));
+					StartCoroutine(ShowEX(2.0f));
 				}
 			}
 		}
@@ -187,7 +187,7 @@ public class PlayerScript : MonoBehaviour {
 				EXPos.y = y;
 				EXGO.transform.position = EXPos;
 				Instantiate(Missile,new Vector3(gameObject.transform.position.x+50.0f,y,-0.01f),Quaternion.identity);
-				StartCoroutine(EXBS(2.0f));
+				StartCoroutine(ShowEX(2.0f));
 			}
 
 		}
@@ -216,7 +216,7 @@ public class PlayerScript : MonoBehaviour {
 		{
 			// Started every frame while Open, so many timers run; each sets Move true after 2.5 s if the
 			// run is still open.
-			StartCoroutine(Startt());
+			StartCoroutine(StartMoving());
 			// Score tracks distance travelled, offset by 6 from the body's x.
 			Score = gameObject.transform.position.x + 6.0f;
 			if(DrawLine.PowerType ==1)
@@ -280,7 +280,7 @@ public class PlayerScript : MonoBehaviour {
 			EXPos.y = y;
 			EXGO.transform.position = EXPos;
 			Instantiate(Missile,new Vector3(gameObject.transform.position.x+50.0f,y,-0.01f),Quaternion.identity);
-			StartCoroutine(EXBS(2.0f));
+			StartCoroutine(ShowEX(2.0f));
 		}
 		if(ExBool == true)
 		{
@@ -308,7 +308,7 @@ public class PlayerScript : MonoBehaviour {
 			
 	}
 
-	IEnumerator Startt()
+	IEnumerator StartMoving()
 	{
 			yield return new WaitForSeconds(2.5f);
 			if(DrawLine.Open)
@@ -348,7 +348,7 @@ public class PlayerScript : MonoBehaviour {
 			Player.SetInteger("Action",1);
 		}
 	}
-	IEnumerator EXBS(float T)
+	IEnumerator ShowEX(float T)
 	{
 		ExBool = true;
 		EXCount +=1;
@@ -430,10 +430,10 @@ public class PlayerScript : MonoBehaviour {
 			}
 			
 			// Re-arms the segment spawn for the next Regen trigger.
-			Hai = false;
+			SegmentSpawned = false;
 		}
 
-		if(Col.transform.tag == "Regen" && Hai == false)
+		if(Col.transform.tag == "Regen" && SegmentSpawned == false)
 		{
 			// New segment is placed 27.77 units ahead of the body.
 			Seg = Random.Range(1,7);
@@ -462,7 +462,7 @@ public class PlayerScript : MonoBehaviour {
 				Instantiate(Segment6,new Vector3(gameObject.transform.position.x+27.77f,0.0f,-0.01f),Quaternion.identity);
 			}
 			// Disarmed until the next Regen2, so touching Regen again adds no segment.
-			Hai = true;
+			SegmentSpawned = true;
 		}
 
 	}

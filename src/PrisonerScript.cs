@@ -18,7 +18,7 @@ public class PrisonerScript : MonoBehaviour {
 	
 	}
 
-	IEnumerator DoTheThing() {
+	IEnumerator FreeAndRemove() {
 		Anim.SetBool("Free",true);
 		yield return new WaitForSeconds(2.0f);
 		Destroy(PrisonerGO);
@@ -33,7 +33,7 @@ public class PrisonerScript : MonoBehaviour {
 			// Kept in Bonus, which PlayerScript adds to Fscore every frame.
 			PlayerScript.Bonus += 10;
 			PlayerScript.CrewInt +=1;
-			StartCoroutine(DoTheThing());
+			StartCoroutine(FreeAndRemove());
 		}
 	}
 }
