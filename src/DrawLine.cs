@@ -53,8 +53,6 @@ public static int PowerType;
 
 public Animator MenuAnim;
 
-	int Score;
-	int crew ;
 	// Use this for initialization
 	void Start () {
 		// The instructions always open on page 1.
@@ -67,12 +65,10 @@ public Animator MenuAnim;
 	
 	// Update is called once per frame
 	void Update () {
-		Score = PlayerScript.HighScore;
-		crew = PlayerScript.CrewInt;
 		// This saves every frame. It takes the values before the high score update below, so the
 		// saved score trails by one frame.
-		PlayerPrefs.SetInt ("HScore", Score);
-		PlayerPrefs.SetInt ("Crew", crew);
+		PlayerPrefs.SetInt ("HScore", PlayerScript.HighScore);
+		PlayerPrefs.SetInt ("Crew", PlayerScript.CrewInt);
 		PlayerPrefs.Save ();
 		if (PlayerScript.Fscore >= PlayerScript.HighScore) {
 			PlayerScript.HighScore = PlayerScript.Fscore;

@@ -254,7 +254,6 @@ public class PlayerScript : MonoBehaviour {
 			else if(DrawLine.PowerType ==3)
 			{
 				Player.SetInteger("Action",4);
-				Fscore = Fscore;
 				if(Done == false)
 				{
 					if(timerB == false)
