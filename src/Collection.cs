@@ -13,7 +13,7 @@ public class Collection : MonoBehaviour {
 	}
 
 	void OnTriggerEnter (Collider Col){
-		if(Col.transform.tag == "Player"){
+		if(Col.transform.tag == Literals.TAG_PLAYER){
 			// Picked up only when no power is active, so powers never stack.
 			if(DrawLine.PowerType == 0){
 				DrawLine.PowerType = Type;

@@ -27,7 +27,7 @@ public class ObstacalScript : MonoBehaviour {
 		}
 
 	void OnTriggerEnter (Collider Col){
-		if(Col.transform.tag == "Player"){
+		if(Col.transform.tag == Literals.TAG_PLAYER){
 			if(DrawLine.PowerType == 1){
 				Instantiate (Explotion, new Vector3 (transform.position.x, transform.position.y, -0.01f), Quaternion.identity);
 				Destroy(Obstacle);
@@ -39,7 +39,7 @@ public class ObstacalScript : MonoBehaviour {
 	/// With no power, hitting the player also explodes the obstacle.
 	/// </summary>
 	void OnCollisionEnter (Collision Col){
-		if(Col.transform.tag == "Player"){
+		if(Col.transform.tag == Literals.TAG_PLAYER){
 						Instantiate (Explotion, new Vector3 (transform.position.x, transform.position.y, -0.01f), Quaternion.identity);
 						Destroy(Obstacle);
 				}

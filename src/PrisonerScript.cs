@@ -28,7 +28,7 @@ public class PrisonerScript : MonoBehaviour {
 	{	
 		// Free is set on the first contact, so a second one within the 2 s before destroy counts
 		// nothing.
-		if(Col.transform.tag == "Player" && Anim.GetBool("Free") == false)
+		if(Col.transform.tag == Literals.TAG_PLAYER && Anim.GetBool("Free") == false)
 		{
 			// Kept in Bonus, which PlayerScript adds to Fscore every frame.
 			PlayerScript.Bonus += 10;
