@@ -10,7 +10,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job in shared/jobs.md, then the rules they rest on. Each starts the level as the
+/// One test for each job of the game, then the rules they rest on. Each starts the level as the
 /// start does, on a new program's statics and no saved preferences, and types through the start.
 /// </summary>
 public class JobTests
